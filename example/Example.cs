@@ -39,7 +39,7 @@ public static class Example
 	public static void Connect(string server)
 	{
 		Global.Server = server;
-		HttpClient.DefaultProxy = new WebProxy(server);
+		HttpClient.DefaultProxy = new WebProxy(server, true);		//本机地址直连
 	}
 
 	/// <summary>

@@ -102,6 +102,12 @@ public class ScreenTests
 		Assert.Null(u.cStudyWord.tPercent.text);
 		Assert.Null(u.tTotal1.text);
 		Assert.False(Example.Modal.panel.activeSelf);
+
+		string server = Global.Server;
+		Global.Server = "http://127.0.0.1:1/";		//服务器连不上
+		Open(7, "bridget7");
+		Global.Server = server;
+		Assert.False(Example.Modal.panel.activeSelf);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // 替身：SimpleJSON（NuGet 上没有），交给 System.Text.Json。
-// 没有的键、空文本都读作 0；字符串写的数字也能读。
+// 空文本得 null；没有的键读作 0；字符串写的数字也能读。
 using System.Globalization;
 using System.Text.Json;
 
@@ -9,7 +9,7 @@ namespace SimpleJSON
 	{
 		public static JSONNode Parse(string text)
 		{
-			return new JSONNode(string.IsNullOrEmpty(text) ? default : JsonDocument.Parse(text).RootElement);
+			return string.IsNullOrEmpty(text) ? null : new JSONNode(JsonDocument.Parse(text).RootElement);
 		}
 	}
 

@@ -57,7 +57,8 @@ namespace UnityEngine
 		public void StartCoroutine(string methodName)
 		{
 			IEnumerator e = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null);
-			while (e.MoveNext()) { }
+			try { while (e.MoveNext()) { } }
+			catch (Exception ex) { Debug.LogError(ex.ToString()); }	//像 Unity：协程出错就记下并停止
 		}
 	}
 

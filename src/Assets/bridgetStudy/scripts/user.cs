@@ -268,7 +268,7 @@ public class user : MonoBehaviour
 		}
 		yield return www;
 		JSONNode SaveJson = JSON.Parse(www.text.Trim());
-		int error = SaveJson["error"].AsInt;
+		int error = SaveJson == null ? 1 : SaveJson["error"].AsInt;		//保存失败或回答为空，只记下，照样取今日数据
 		if (error != 0)
 		{
 			Global.Log("SaveUserTotalStatistic error - "+www.text.Trim());
