@@ -216,8 +216,7 @@ public class user : MonoBehaviour
 		}else if(login_days < 0)
 		{
 			tLoginDaysTitle.text = "中断签到天数";
-			int i = -login_days;
-			tTodayDays.text = i.ToString();
+			tTodayDays.text = (-login_days).ToString();
 		}
 			
 		tTodayPoint.text = login_point.ToString();
