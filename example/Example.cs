@@ -18,7 +18,7 @@ public static class Example
 
 	public static void Main(string[] args)
 	{
-		Connect(args.Length > 1 ? args[1] : "http://127.0.0.1:8080/");
+		Connect(args.Length > 1 ? args[1] : Global.Server);
 		string userFile = args.Length > 2 ? args[2] : Path.Combine(AppContext.BaseDirectory, "user.json");
 		Global.User = JsonSerializer.Deserialize<UserInfo>(File.ReadAllText(userFile), new JsonSerializerOptions { IncludeFields = true });
 
